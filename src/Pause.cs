@@ -36,12 +36,14 @@ public class Pause : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaves timeScale at 0 and TextPile hidden; only Escape restores them.
+    /// Resumes as Escape does: timeScale back to 1 and TextPile shown.
     /// </summary>
     public void Continue()
     {
         MenuPause.SetActive(false);
+        Time.timeScale = 1;
         activePause = 0;
+        TextPile.SetActive(true);
     }
 
     public void ExitPause()
