@@ -325,6 +325,9 @@ public class LevelManager : MonoBehaviour
 
     public void checkWinOrLose()
     {
+        // Fear full: back to the main menu, as ExitPause does.
+        if (currentFear >= maxFear)
+            SceneManager.LoadScene(0);
     }
 
     public void GoCreditsMainMenu()
