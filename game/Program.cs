@@ -45,7 +45,7 @@ public static class Program
             case "hold":
             case "release":
             case "press":
-                Console.WriteLine("unknown key: " + string.Join(" ", words.Skip(1)));
+                Console.WriteLine("unknown key or count: " + string.Join(" ", words.Skip(1)));
                 break;
             case "wait" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                 for (int frames = (int)Math.Round(seconds / Engine.frameTime); frames > 0; frames--)
