@@ -116,14 +116,16 @@ public class LevelManager : MonoBehaviour
         isInLight = false;
         startRaisingFear();
         stopAutoRecharging();
-        // First discharge after 1 second, then every second; callers cancel it before re-adding to
-        // avoid duplicate timers.
+        // First discharge after 1 second, then every second; cancelled first so that leaving a
+        // second light area doesn't add a duplicate timer.
+        CancelInvoke("discharge");
         InvokeRepeating("discharge", 1, 1);
     }
 
 
     public void startRaisingFear()
     {
+        stopRaisingFear();
         InvokeRepeating("raiseFear", 1, 1);
     }
 
@@ -184,6 +186,7 @@ public class LevelManager : MonoBehaviour
     public void startAutoRecharging()
     {
         // Refills every 0.2 s from now; default 0.05 per step fills 5 in 20 seconds.
+        stopAutoRecharging();
         InvokeRepeating("autoRechargeOneStep", 0 , .2f);
         if (currentCharge > 0)
             torcia.SetActive(true);
