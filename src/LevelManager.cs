@@ -52,7 +52,6 @@ public class LevelManager : MonoBehaviour
     bool isFireKeptDown = false; // Flag per non gestire più eventi KeyDown se è ancora sul primo
     InputToPress inputToPress;
 
-    //New Implementation
     public float scaredTime = 2f;
     int lastHeartbeat = -1;
     public void ChangeScenes(string name)
