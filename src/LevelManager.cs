@@ -17,8 +17,8 @@ public class LevelManager : MonoBehaviour
 
     private float sliderTime = 1f;
 
-    public UnityEngine.UI.Slider sliderPaura;
-    public UnityEngine.UI.Slider sliderTorcia;
+    public Slider sliderPaura;
+    public Slider sliderTorcia;
 
 
     public GameObject torcia;
