@@ -140,7 +140,7 @@ public class LevelManager : MonoBehaviour
         if (!isInLight && hasToRecharge)
         {
             // Clamps at maxFear; with 18 of 20 it sets 20 instead of 23.
-            currentFear = currentFear <= maxFear - fearPerSecond ? currentFear += fearPerSecond : maxFear;
+            currentFear = currentFear <= maxFear - fearPerSecond ? currentFear + fearPerSecond : maxFear;
             fearSliderLastUpdate = Time.time;
         }
     }
@@ -150,7 +150,7 @@ public class LevelManager : MonoBehaviour
         if (isInLight)
         {
             // Clamps at zero; 1.5 with a drop of 2 gives 0.
-            currentFear = currentFear <= fearDropAmount ? 0 : currentFear -= fearDropAmount;
+            currentFear = currentFear <= fearDropAmount ? 0 : currentFear - fearDropAmount;
             fearSliderLastUpdate = Time.time;
         }
     }
@@ -213,7 +213,7 @@ public class LevelManager : MonoBehaviour
     public void manualRechargeOneStep()
     {
         // Clamps to maxCharge so the equality check below can fire.
-        currentCharge = currentCharge > maxCharge - chargeAmountKeypress ? maxCharge : currentCharge += chargeAmountKeypress;
+        currentCharge = currentCharge > maxCharge - chargeAmountKeypress ? maxCharge : currentCharge + chargeAmountKeypress;
         chargeSliderLastUpdate = Time.time;
 
         if (currentCharge == maxCharge)
@@ -239,7 +239,7 @@ public class LevelManager : MonoBehaviour
         if (!isInLight && currentCharge > 0)
         {
             torcia.SetActive(true);
-            currentCharge = currentCharge > dischargePerSecond * dischargeRate ? currentCharge -= dischargePerSecond * dischargeRate : 0;
+            currentCharge = currentCharge > dischargePerSecond * dischargeRate ? currentCharge - dischargePerSecond * dischargeRate : 0;
             chargeSliderLastUpdate = Time.time;
         } else
         {
@@ -251,7 +251,7 @@ public class LevelManager : MonoBehaviour
 
     public void autoRechargeOneStep()
     {
-        currentCharge = currentCharge > maxCharge - chargeAmountAuto ? maxCharge : currentCharge += chargeAmountAuto;      
+        currentCharge = currentCharge > maxCharge - chargeAmountAuto ? maxCharge : currentCharge + chargeAmountAuto;      
         chargeSliderLastUpdate = Time.time;
 
         if (currentCharge == maxCharge)
@@ -291,7 +291,7 @@ public class LevelManager : MonoBehaviour
         Debug.Log("Event failed!");
         duringQTE = false;
         // Failure adds one fear step, clamped at maxFear like raiseFear.
-        currentFear = currentFear <= maxFear - fearPerSecond ? currentFear += fearPerSecond : maxFear;
+        currentFear = currentFear <= maxFear - fearPerSecond ? currentFear + fearPerSecond : maxFear;
         bambinaAnimator.SetTrigger("spaventata");
         // Movement blocked for scaredTime seconds.
         Invoke("canMoveAgain", scaredTime);
