@@ -9,12 +9,12 @@ public class EnterLight : MonoBehaviour
 
     LampSwitch collidingLamp;
     bool isFireKeptDown = false;
-    Animator childAnimator;
+    Animator animator;
     // Start is called before the first frame update
     void Start()
     {
         levelManager = FindObjectOfType<LevelManager>();
-        childAnimator = gameObject.GetComponent<Animator>();
+        animator = gameObject.GetComponent<Animator>();
     }
 
     // Update is called once per frame
@@ -25,7 +25,7 @@ public class EnterLight : MonoBehaviour
             isFireKeptDown = true;
             if (collidingLamp != null)
             {
-                childAnimator.SetTrigger("Interruttore");
+                animator.SetTrigger("Interruttore");
                 collidingLamp.activate();
             }
         }  else if (Input.GetAxis("Submit") == 0)
@@ -57,7 +57,7 @@ public class EnterLight : MonoBehaviour
         
         if (other.tag == "LampSwitch")
         {
-            childAnimator.SetTrigger("Interruttore");
+            animator.SetTrigger("Interruttore");
             LampSwitch lampSwitch = other.gameObject.GetComponent<LampSwitch>();
             collidingLamp = lampSwitch;
         }
