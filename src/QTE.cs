@@ -29,8 +29,8 @@ public class QTE : MonoBehaviour
         // completed is set here and again in beginQTE, so the event never repeats.
         if (!completed)
         {
-            KeyCode[] arr = { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D };
-            buttonToPress = arr[Random.Range(0, arr.Length)];
+            KeyCode[] keys = { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D };
+            buttonToPress = keys[Random.Range(0, keys.Length)];
             Debug.Log("Collison: " + this.name + ", " + buttonToPress);
             // Must run before completed is set, since EnterLight also checks completed before
             // calling beginQTE.
