@@ -58,8 +58,7 @@ public class EnterLight : MonoBehaviour
         if (other.tag == "LampSwitch")
         {
             animator.SetTrigger("Interruttore");
-            LampSwitch lampSwitch = other.gameObject.GetComponent<LampSwitch>();
-            collidingLamp = lampSwitch;
+            collidingLamp = other.gameObject.GetComponent<LampSwitch>();
         }
     }
 
