@@ -30,11 +30,11 @@ public class LampSwitch :MonoBehaviour
     public void activate()
     {
         lampioneAudioSource.PlayOneShot(lampioneAudioSource.clip);
-        foreach (GameObject gameObject in lightsToSwitch)
+        foreach (GameObject lightToSwitch in lightsToSwitch)
         {
-            for (int i = 0; i < gameObject.transform.childCount; i++)
+            for (int i = 0; i < lightToSwitch.transform.childCount; i++)
             {
-                GameObject child = gameObject.transform.GetChild(i).gameObject;
+                GameObject child = lightToSwitch.transform.GetChild(i).gameObject;
                 // Flips each child, so pressing twice restores the original state.
                 child.SetActive(!child.activeSelf);
             }
